@@ -23,8 +23,9 @@ public class ScoreHandler : MonoBehaviour
         // Resetting high score
         if(Input.GetKeyDown(KeyCode.F1))
         {
-            // Only the stored value is reset; the shown high score and this run's record stay
-            // until the score passes them again.
+            // The stored value, this run's record and the shown high score are all reset.
+            highScore = 0;
+            highScoreUI.text = highScore.ToString();
             PlayerPrefs.SetInt("HighScore", 0);
         }
 

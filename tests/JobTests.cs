@@ -216,15 +216,24 @@ public class JobTests
     }
 
     [Fact]
-    public void HighScoreIsReadShownAndSavedWhenPassedAndF1ResetsIt()
+    public void HighScoreIsReadShownAndSavedWhenPassed()
     {
         Assert.Equal("7", scene.score.highScoreUI.text);
         Play();
         Hold(8);
         Scene.Run(.1f);
         Assert.Equal(("8", "8", 8), (scene.score.scoreUI.text, scene.score.highScoreUI.text, PlayerPrefs.GetInt("HighScore")));
+    }
+
+    [Fact]
+    public void F1ResetsTheShownAndSavedHighScoreSoALaterScoreCounts()
+    {
+        Play();
         Scene.Press(KeyCode.F1);
-        Assert.Equal(0, PlayerPrefs.GetInt("HighScore"));
+        Assert.Equal(("0", 0), (scene.score.highScoreUI.text, PlayerPrefs.GetInt("HighScore")));
+        Hold(3);
+        Scene.Run(.1f);
+        Assert.Equal(("3", 3), (scene.score.highScoreUI.text, PlayerPrefs.GetInt("HighScore")));
     }
 
     [Fact]
