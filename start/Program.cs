@@ -9,7 +9,7 @@ var player = scene.player.transform;
 var seen = new HashSet<GameObject>();
 void Say(string line) => Console.WriteLine(line);
 void Scores() => Say($"  score {scene.score.scoreUI.text}, high score {scene.score.highScoreUI.text}");
-void Curtains() => Say($"  title shown: {scene.menu.title.enabled}; curtains at x {scene.menu.curtain_Left.transform.position.x} and {scene.menu.curtain_Right.transform.position.x}; time scale {Time.timeScale}");
+void Curtains() => Say($"  title shown: {scene.menu.title.enabled}; curtains at x {scene.menu.curtain_Left.transform.position.x:0.0} and {scene.menu.curtain_Right.transform.position.x:0.0}; time scale {Time.timeScale}");
 void Play(float seconds)
 {
     for (int i = 0; i < seconds / Scene.FrameTime; i++)
@@ -24,7 +24,7 @@ void Play(float seconds)
 }
 GameObject Wait(string name)
 {
-    Say($"Throws as they come, until a {name} is thrown:");
+    Say($"Throws as they come, until the next {name}:");
     var before = Scene.Thrown(name);
     while (Scene.Thrown(name).Count == before.Count) Play(1f);
     return Scene.Thrown(name).Except(before).First();
