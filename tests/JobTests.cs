@@ -246,11 +246,10 @@ public class JobTests
             Scene.Run(8f);
             foreach (var (layer, width) in new[] { (0, 16f), (1, 8f) })
             {
-                for (int i = 0; i < 3; i++)
-                {
-                    var x = scene.background.transform.GetChild(layer).GetChild(i).position.x;
-                    Assert.InRange(x - Camera.main.transform.position.x, -1.5f * width, 1.5f * width);
-                }
+                var segments = scene.background.transform.GetChild(layer);
+                var x = Enumerable.Range(0, 3).Select(i => segments.GetChild(i).position.x).Order().ToArray();
+                Assert.Equal((width, width), (x[1] - x[0], x[2] - x[1]));
+                Assert.InRange(x[1] - Camera.main.transform.position.x, -width / 2, width / 2);
             }
         }
     }
