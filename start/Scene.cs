@@ -59,8 +59,8 @@ public class Scene
         shoulders.scoreHandler = score;
         Make("Main Camera", parent: player.transform).AddComponent<Camera>();
 
-        clown = Performer("Clown", "Clown");
-        strongman = Performer("Strongman", "Untagged");
+        clown = Template("Clown", "Clown");
+        strongman = Template("Strongman", "Untagged");
         Make("Head", "Clown", strongman.transform, y: .5f).AddComponent<Collider2D>();
         Make("Body", "Body", strongman.transform).AddComponent<Collider2D>();
         var trigger = Make("StrongmanTrigger", parent: strongman.transform, y: 1f);
@@ -68,7 +68,7 @@ public class Scene
         var attaching = trigger.AddComponent<ObjectAttaching>();
         attaching.joint = trigger.AddComponent<FixedJoint2D>();
         attaching.attachingSound = Clip("stack");
-        obstacle = Performer("Obstacle", "Obstacle");
+        obstacle = Template("Obstacle", "Obstacle");
         var collision = obstacle.AddComponent<ObjectCollision>();
         collision.collisionForce = 10;
         collision.scoreCollisionMultiplier = 2;
@@ -103,7 +103,7 @@ public class Scene
     }
 
     // A template for the spawner, never live itself.
-    static GameObject Performer(string name, string tag)
+    static GameObject Template(string name, string tag)
     {
         var obj = Make(name, tag);
         obj.AddComponent<Rigidbody2D>();
