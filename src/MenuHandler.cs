@@ -44,7 +44,7 @@ public class MenuHandler : MonoBehaviour
         }
 
         // Check to see if player pressed enter or clicked the mouse, if so, continue game if paused
-        if(Input.GetKeyDown(KeyCode.Return) || Input.GetMouseButton(0))
+        if(Input.GetKeyDown(KeyCode.Return) || Input.GetMouseButtonDown(0))
         {
             if(Time.timeScale == 0)
             {

@@ -59,7 +59,6 @@ public class JobTests
     {
         Input.mouseButtons.Add(0);
         Scene.Run(.1f);
-        Input.mouseButtons.Clear();
         Assert.Equal((1f, false), (Time.timeScale, scene.menu.title.enabled));
         Scene.Run(1.1f);
         Scene.Press(KeyCode.Escape);

@@ -19,7 +19,6 @@ namespace UnityEngine
             Time.frameCount = 0;
             Application.isPlaying = true;
             Input.axes.Clear();
-            Input.mouseButtons.Clear();
             Input.acceleration = Vector3.zero;
         }
 
@@ -38,8 +37,8 @@ namespace UnityEngine
 
         internal static List<T> All<T>() => live.SelectMany(o => o.components).OfType<T>().ToList();
 
-        // One frame of the given real seconds: bodies move, scripts update, coroutines
-        // resume, due objects are destroyed, and the keys pressed for this frame are released.
+        // One frame of the given real seconds: bodies move, scripts update, coroutines resume,
+        // due objects are destroyed, and the keys and buttons pressed for this frame are released.
         public static void Frame(float seconds)
         {
             Time.frameCount++;
@@ -54,6 +53,7 @@ namespace UnityEngine
             foreach (var (obj, _) in dying.Where(d => Time.time >= d.at).ToList()) Kill(obj);
             dying.RemoveAll(d => Time.time >= d.at);
             Input.keysDown.Clear();
+            Input.mouseButtons.Clear();
         }
 
         static void Kill(GameObject obj)
@@ -76,7 +76,7 @@ namespace UnityEngine
 
     public enum KeyCode { Return, Escape, F1 }
 
-    // Set by the host: an axis, a key pressed for one frame, a mouse button held.
+    // Set by the host: an axis, a key or mouse button pressed for one frame.
     public static class Input
     {
         public static readonly Dictionary<string, float> axes = new();
@@ -87,7 +87,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
         public static bool GetButtonDown(string buttonName) => buttonName == "Cancel" && GetKeyDown(KeyCode.Escape);
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetMouseButton(int button) => mouseButtons.Contains(button);
+        public static bool GetMouseButtonDown(int button) => mouseButtons.Contains(button);
     }
 
     public static class Application
