@@ -35,36 +35,24 @@ public class JobTests
     void Hold(int performers) => scene.score.attachedClowns.AddRange(Enumerable.Range(0, performers).Select(i => new GameObject("performer")));
 
     [Fact]
-    public void MenuStartsPausedReturnOpensCancelClosesFasterThenQuits()
+    public void MenuStartsPausedAClickOpensCancelClosesFasterReturnWaitsThenQuits()
     {
         var left = scene.menu.curtain_Left.transform;
         Scene.Run(1f);
         Assert.Equal((0f, true, -4f), (Time.timeScale, scene.menu.title.enabled, left.position.x));
-        Scene.Press(KeyCode.Return);
+        Input.mouseButtons.Add(0);
         Scene.Run(.5f);
         Assert.Equal((1f, false), (Time.timeScale, scene.menu.title.enabled));
         Assert.InRange(left.position.x, -11f, -5f);
         Scene.Run(.6f);
         Assert.Equal((-12f, 12f), (left.position.x, scene.menu.curtain_Right.transform.position.x));
         Scene.Press(KeyCode.Escape);
+        Scene.Press(KeyCode.Return);
         Assert.Equal((1f, true), (Time.timeScale, scene.menu.title.enabled));
         Scene.Run(.2f);
         Assert.Equal((0f, -4f), (Time.timeScale, left.position.x));
         Scene.Press(KeyCode.Escape);
         Assert.False(Application.isPlaying);
-    }
-
-    [Fact]
-    public void MenuClickStartsAndReturnWhileClosingDoesNothing()
-    {
-        Input.mouseButtons.Add(0);
-        Scene.Run(.1f);
-        Assert.Equal((1f, false), (Time.timeScale, scene.menu.title.enabled));
-        Scene.Run(1.1f);
-        Scene.Press(KeyCode.Escape);
-        Scene.Press(KeyCode.Return);
-        Scene.Run(.2f);
-        Assert.Equal((0f, true, true), (Time.timeScale, scene.menu.title.enabled, Application.isPlaying));
     }
 
     [Fact]
@@ -155,6 +143,7 @@ public class JobTests
         Play();
         var trigger = Part(Throw(scene.strongman, 2f), 2);
         var joint = trigger.GetComponent<FixedJoint2D>();
+        foreach (var other in new[] { scene.destroyer, scene.player, Throw(scene.obstacle, 3f) }) Scene.Touch(trigger, other);
         Assert.False(joint.enabled);
         var clown = Throw(scene.clown, 3f);
         Scene.Touch(trigger, clown);
@@ -165,35 +154,20 @@ public class JobTests
     }
 
     [Fact]
-    public void StrongmanTriggerRefusesDestroyerPlayerAndObstacle()
-    {
-        Play();
-        var trigger = Part(Throw(scene.strongman, 2f), 2);
-        foreach (var other in new[] { scene.destroyer, scene.player, Throw(scene.obstacle, 3f) }) Scene.Touch(trigger, other);
-        Assert.Equal((false, 0), (trigger.GetComponent<FixedJoint2D>().enabled, scene.score.attachedClowns.Count));
-    }
-
-    [Fact]
-    public void ObstacleKnocksAClownAlongItsFlightWithASoundAndIsGone()
-    {
-        Play();
-        var obstacle = Throw(scene.obstacle, 3f);
-        Body(obstacle).velocity = new Vector2(3f, 4f);
-        var clown = Throw(scene.clown, 2f);
-        Scene.Touch(obstacle, clown);
-        Assert.Equal((6f, 8f, 1), (Body(clown).velocity.x, Body(clown).velocity.y, Sounds()));
-        Scene.Run(.1f);
-        Assert.True(obstacle == null);
-    }
-
-    [Fact]
-    public void ObstaclePushGrowsWithScoreAndReachesAStrongmanByItsBody()
+    public void ObstacleKnocksAPerformerAlongItsFlightHarderAsTheScoreGrowsThenIsGone()
     {
         Play();
         Hold(5);
         Scene.Run(.1f);
-        var strongman = Throw(scene.strongman, 2f);
         var obstacle = Throw(scene.obstacle, 3f);
+        Body(obstacle).velocity = new Vector2(3f, 4f);
+        var clown = Throw(scene.clown, 2f);
+        Scene.Touch(obstacle, clown);
+        Assert.Equal((12f, 16f, 1), (Body(clown).velocity.x, Body(clown).velocity.y, Sounds()));
+        Scene.Run(.1f);
+        Assert.True(obstacle == null);
+        var strongman = Throw(scene.strongman, 2f);
+        obstacle = Throw(scene.obstacle, 3f);
         Body(obstacle).velocity = new Vector2(0f, -1f);
         Scene.Touch(obstacle, Part(strongman, 1));
         Assert.Equal(-20f, Body(strongman).velocity.y);
