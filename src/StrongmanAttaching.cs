@@ -22,15 +22,15 @@ public class StrongmanAttaching : MonoBehaviour
     {
         if (hasAttached)
         {
-            // Auto-Release
-            if(joint.connectedBody.transform.position.y < transform.position.y + gameObject.GetComponent<CircleCollider2D>().offset.y)
+            // Auto-Release, also of a held body that was destroyed
+            if(!joint.connectedBody || joint.connectedBody.transform.position.y < transform.position.y + gameObject.GetComponent<CircleCollider2D>().offset.y)
             {
                 joint.enabled = false;
                 hasAttached = false;
             }
 
             // Balancing
-            if (Input.GetAxis("Horizontal") != 0f)
+            if (joint.connectedBody && Input.GetAxis("Horizontal") != 0f)
             {
                 // The push is opposite to the input, so walking one way leans the stack back
                 // toward the other and keeps it balanced.
@@ -49,7 +49,8 @@ public class StrongmanAttaching : MonoBehaviour
             joint.connectedBody = collision.GetComponentInParent<Rigidbody2D>();
             joint.enabled = true;
             // A performer with a parent is counted by its root object, matching the body the joint
-            // holds.
+            // holds. One caught again after a let-go is still counted, so its old entry goes first.
+            scoreHandler.attachedClowns.Remove(joint.connectedBody.gameObject);
             if (collision.transform.parent)
             {
                 scoreHandler.attachedClowns.Add(collision.transform.parent.gameObject);

@@ -122,6 +122,13 @@ public class JobTests
         strongman.transform.position = scene.player.transform.position + new Vector3(0f, .5f, 0f);
         Scene.Run(.1f);
         Assert.False(Hinge.enabled);
+        strongman.transform.position += new Vector3(0f, 2f, 0f);
+        Scene.Touch(scene.player, Part(strongman, 0));
+        Scene.Run(.1f);
+        Assert.Equal("1", scene.score.scoreUI.text);
+        Scene.Touch(scene.destroyer, strongman);
+        Scene.Run(.1f);
+        Assert.False(Hinge.enabled);
     }
 
     [Fact]
