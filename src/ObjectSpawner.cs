@@ -42,23 +42,23 @@ public class ObjectSpawner : MonoBehaviour
         while (true)
         {
             // Choose random object from list of spawnable objects
-            int spawnableIndex = UnityEngine.Random.Range(0, spawnableObjects.Count);
+            int spawnableIndex = Random.Range(0, spawnableObjects.Count);
 
             // Choose a random spawn side relative to this transform, then add a variance to the spawn location
             Vector2 spawnSide = (Vector2)transform.position + (Random.Range(0f, 1f) > .5f ? new Vector2(spawnLocation.x, spawnLocation.y) : new Vector2(-spawnLocation.x, spawnLocation.y));
-            spawnSide += new Vector2(UnityEngine.Random.Range(-spawnLocationVariance, spawnLocationVariance), UnityEngine.Random.Range(-spawnLocationVariance, spawnLocationVariance));
+            spawnSide += new Vector2(Random.Range(-spawnLocationVariance, spawnLocationVariance), Random.Range(-spawnLocationVariance, spawnLocationVariance));
 
             // Choose force direction based on this transform compared to the spawn side, then add a variance to the direction
             Vector2 spawnForce = (spawnSide.x < transform.position.x ? spawnedObjectForceDirection : new Vector2(-spawnedObjectForceDirection.x, spawnedObjectForceDirection.y));
-            spawnForce += new Vector2(UnityEngine.Random.Range(-forceDirectionVariance, forceDirectionVariance), UnityEngine.Random.Range(-forceDirectionVariance, forceDirectionVariance));
+            spawnForce += new Vector2(Random.Range(-forceDirectionVariance, forceDirectionVariance), Random.Range(-forceDirectionVariance, forceDirectionVariance));
 
             // Spawn the specified object, then add a velocity, and then add an angular velocity
             GameObject instance = Instantiate(spawnableObjects[spawnableIndex], spawnSide, Quaternion.identity);
             instance.GetComponent<Rigidbody2D>().velocity = spawnForce * forcePower;
-            instance.GetComponent<Rigidbody2D>().AddTorque(UnityEngine.Random.Range(-torqueVariance, torqueVariance));
+            instance.GetComponent<Rigidbody2D>().AddTorque(Random.Range(-torqueVariance, torqueVariance));
 
             // Wait time based on specified rate with variance added
-            float waitTime = Mathf.Clamp(spawnRate + UnityEngine.Random.Range(-spawnRateVariance, spawnRateVariance), 1, 30);
+            float waitTime = Mathf.Clamp(spawnRate + Random.Range(-spawnRateVariance, spawnRateVariance), 1, 30);
             // WaitForSeconds uses scaled time, so no objects are thrown while the game is paused.
             yield return new WaitForSeconds(waitTime);
         }
